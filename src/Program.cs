@@ -1,0 +1,18 @@
+using System;
+
+namespace Launcher
+{
+    static class Program
+    {
+        [STAThread]
+        static void Main(string[] args)
+        {
+            // selrilix chunk FILE DIR
+            if (args.Length == 3 && args[0] == "chunk")
+            {
+                Chunker.Command(args[1], args[2]);
+                return;
+            }
+        }
+    }
+}
