@@ -1,4 +1,5 @@
 using System;
+using System.Windows.Forms;
 
 namespace Launcher
 {
@@ -13,6 +14,9 @@ namespace Launcher
                 Chunker.Command(args[1], args[2]);
                 return;
             }
+            Text.Init();
+            Art.Load();
+            Application.Run(new MainForm(new Snapshot { Phase = Phase.Starting }));
         }
     }
 }
