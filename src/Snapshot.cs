@@ -1,7 +1,3 @@
-using System.Drawing.Drawing2D;
-using System.Drawing.Imaging;
-using System.Windows.Forms;
-
 namespace Launcher
 {
     /// <summary>Everything the form draws, handed over all at once.</summary>
